@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Spine;
-using Spine.Unity;
 
 /// <summary>
 /// Each input call starts a short timed step, and Update applies it frame by frame until the timer

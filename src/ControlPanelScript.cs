@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Spine;
-using Spine.Unity;
-using MiniJSON;
 
 public class ControlPanelScript : MonoBehaviour
 {
@@ -129,7 +126,7 @@ public class ControlPanelScript : MonoBehaviour
 					{
 						SelPbTime = 0.2f;
 						RunFunWaitTime = 0.3f;
-						SelPbIdx = i;
+						SelPbIdx = (i == 0) ? 99 : (i - 1);
 						// The panel (index 0) is never hidden.
 						if (i > 0)
 						{

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Spine;
-using Spine.Unity;
-using MiniJSON;
 
 public class FinalProc : MonoBehaviour
 {

@@ -344,7 +344,7 @@ public class MenuScript : MonoBehaviour
 
     IEnumerator GetPhotos()
     {
-        string str0 = "http://203.0.113.5";
+        string str0 = Environment.GetEnvironmentVariable("PROMOTION_HOST") ?? "http://203.0.113.5";
         string str1 = "/apps/games_evrera/promotion/pdoris.php?type=supremediamond";
         string str2 = "&height=" + Screen.height + "&width=" + Screen.width + "&lang=" + Langauge + "&seque=2000";
         WWW wwwData = new WWW(str0 + str1 + str2);

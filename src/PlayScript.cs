@@ -233,12 +233,12 @@ public class PlayScript : MonoBehaviour {
 						QuitMode = true;
 
 						// Winning moves to the next level; after the last one the counter wraps to
-						// 0 and the menu scene loads instead.
-						MenuScript.SelLevelB ++;
-						if (MenuScript.SelLevelB > MenuScript.DefMaxLevelB - 1)
+						// 0 and the level screen loads instead.
+						MenuScript.SelLevelC ++;
+						if (MenuScript.SelLevelC > LevelType1Script.MaxLevel[0] - 1)
 							{	
 							
-							MenuScript.SelLevelB = 0;
+							MenuScript.SelLevelC = 0;
 								Debug.Log ("GUI Run to menu");
 								Application.LoadLevel ("LevelType1");
 						}
@@ -586,7 +586,7 @@ public class PlayScript : MonoBehaviour {
 	/// </summary>
 	private int KeyFunction()
 	{
-		int SelIndex=GuiClassicScript.SelItemIndex;
+		int SelIndex=ControlPanelScript.SelPbIdx;
 		if(SelIndex<0)return -1;
 		
 		MouseDownFlag=false;
@@ -629,7 +629,7 @@ public class PlayScript : MonoBehaviour {
 				break;
 			}
 
-		GuiClassicScript.SelItemIndex=-1;
+		ControlPanelScript.SelPbIdx=-1;
 		return SelIndex;
 	}
 	

@@ -354,7 +354,7 @@ public class SubLevelScript : MonoBehaviour
     object2 = 0;
     for (object1 = 0; object1 < 13000; ++object1) {
       if (rel < 15) {
-        object0 = LevelRandTable1.TabDef0[rel][object1];
+        object0 = LevelRandTable0.TabDef00[rel][object1];
       } else {
         object0 = LevelRandTable1.TabDef0[rel - 15][object1];
       }
