@@ -36,7 +36,7 @@ public static class Host {
 		float F(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
 		switch (words[0]) {
 		case "wait": Frames((int)Math.Round(F(1) * 30)); break;
-		case "click": Click(F(1), F(2)); break;
+		case "click": Click(new Vector3(F(1), F(2), 0f)); break;
 		case "tap": Tap(line.Substring(4).Trim()); break;
 		case "drag": Drag(F(1), F(2)); break;
 		case "scroll": Input.scroll = F(1); Frames(1); break;
@@ -47,26 +47,28 @@ public static class Host {
 		}
 	}
 
-	static void Click(float x, float y) {
-		Input.mouse = new Vector3(x, y, 0f);
+	static void Click(Vector3 position) {
+		Input.mouse = position;
 		Input.down = true;
 		Frames(1);
 		Input.up = true;
 		Frames(1);
 	}
 
-	// Clicks where the object shows through the first camera that sees it, the main camera first.
+	// Clicks where the object shows through the first camera that sees it, the main camera first:
+	// on a point of it that no other collider hides, where it has a collider.
 	static void Tap(string name) {
 		var go = GameObject.Find(name);
 		var cameras = Engine.Active<Camera>().Where(c => c.enabled).OrderBy(c => c != Camera.main);
 		foreach (var camera in go == null ? Enumerable.Empty<Camera>() : cameras) {
-			var p = camera.WorldToScreenPoint(go.transform.position);
-			if (p.z > camera.nearClipPlane && camera.pixelRect.Contains(new Vector2(p.x, p.y))) {
-				Click(p.x, p.y);
-				return;
-			}
+			var seen = Enumerable.Range(0, 27).Select(i => camera.WorldToScreenPoint(go.transform.TransformPoint(new Vector3(i % 3, i / 3 % 3, i / 9) * 0.4f - new Vector3(0.4f, 0.4f, 0.4f))))
+				.Where(p => p.z > camera.nearClipPlane && camera.pixelRect.Contains(new Vector2(p.x, p.y)))
+				.Where(p => go.GetComponent<BoxCollider>() == null || Physics.Raycast(camera.ScreenPointToRay(p), out var hit, 1000f) && hit.collider.gameObject == go).ToList();
+			if (seen.Count == 0) continue;
+			Click(seen[seen.Count / 2]);
+			return;
 		}
-		Console.WriteLine("tap: " + name + " is not in view");
+		Console.WriteLine("tap: " + name + " does not show");
 	}
 
 	static void Drag(float dx, float dy) {

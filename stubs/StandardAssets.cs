@@ -17,7 +17,7 @@ namespace UnityStandardAssets.Cameras {
 			lookAngle += RotXVal;
 			transform.localRotation = Quaternion.Euler(0, lookAngle, 0);
 			// Clamped so the stack stays in view.
-			tiltAngle = Mathf.Clamp(tiltAngle - RotYVal, -45f, 45f);
+			tiltAngle = Mathf.Clamp(tiltAngle - RotYVal, -15f, 15f);
 			transform.GetChild(0).localRotation = Quaternion.Euler(tiltAngle, 0, 0);
 		}
 	}
