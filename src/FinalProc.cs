@@ -53,7 +53,7 @@ public class FinalProc : MonoBehaviour
 			}
 			Vector3 vector2 = new Vector3(0f, -10f, 0f);
 			vector2 *= Time.deltaTime;
-			resobj[0].transform.Translate(vector2);
+			resobj[0].transform.Translate(vector2, Space.World);
 		}
 	}
 
