@@ -450,7 +450,7 @@ public class PlayScript : MonoBehaviour {
 			MoveEnableVal=2;
 		
 			}
-		if(CheckTouchTime>=0)
+		if(Input.touchCount>0 && CheckTouchTime>=0)
 		{CheckTouchTime -= Time.deltaTime;return;}
 		
 		if (Input.GetAxis("Mouse ScrollWheel")>0 && ProtectCameraFromWallClip.closestDistance1>3)
@@ -668,6 +668,7 @@ public class PlayScript : MonoBehaviour {
 				{
 				Checkray();
 				CheckMouse();
+				CheckKeyboard();
 				CheckTouch();
 				}
 				if(GameOverType>0)
