@@ -1,7 +1,6 @@
 // Stand-in for the ad network's Unity plug-in (GoogleMobileAds.Api).
 // There is no ads service here: every request loads a blank ad at once.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api {
 	// Public only because the public ad classes derive from it; nothing outside this file can subclass it.
@@ -35,8 +34,7 @@ namespace GoogleMobileAds.Api {
 	public class AdRequest {
 		public const string TestDeviceSimulator = "SIMULATOR";
 		public class Builder {
-			readonly List<string> testDevices = new List<string>();
-			public Builder AddTestDevice(string deviceId) { testDevices.Add(deviceId); return this; }
+			public Builder AddTestDevice(string deviceId) => this;
 			public AdRequest Build() => new AdRequest();
 		}
 	}

@@ -171,7 +171,7 @@ namespace UnityEngine {
 		public WWW(string url) { download = Get(url); }
 		static async Task<byte[]> Get(string url) {
 			try { return await client.GetByteArrayAsync(url); }
-			catch (Exception e) { Debug.Log("WWW " + url + ": " + e.Message); return new byte[0]; }
+			catch (Exception) { return new byte[0]; }
 		}
 		internal void Wait() => download.Wait();
 		public string text => Encoding.UTF8.GetString(download.Result);
