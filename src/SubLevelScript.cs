@@ -206,10 +206,10 @@ public class SubLevelScript : MonoBehaviour
   void CopyLevelBuffer1(int rel) {
     int fx, fy;
     int fz = 0;
-    // Clears only the 20 by 20 by 9 corner, with a y bound past the grid's 14 rows.
+    // Clears only the 20 by 14 by 9 corner.
     for (; fz < 9; ++fz) {
       fy = 0;
-      for (; fy < 20; ++fy) {
+      for (; fy < 14; ++fy) {
         fx = 0;
         for (; fx < 20; ++fx) {
           childCubeObjLoc[fx, fy, fz] = 0;
@@ -270,7 +270,7 @@ public class SubLevelScript : MonoBehaviour
     int fz = 0;
     for (; fz < 9; ++fz) {
       fy = 0;
-      for (; fy < 20; ++fy) {
+      for (; fy < 14; ++fy) {
         fx = 0;
         for (; fx < 20; ++fx) {
           childCubeObjLoc[fx, fy, fz] = 0;

@@ -28,4 +28,19 @@ public class LevelTableTests {
 				Assert.Equal((level, Tiles(level)), (level, GameObject.Find("SubLevelDialog" + n + "/BoxGroup0").transform.childCount));
 		}
 	}
+
+	// The preview's readers of LevelTable1 and LevelTable2, which no screen calls yet, count each layout's tiles.
+	[Fact]
+	public void PreviewReadsLevelTable1And2Layouts() {
+		MenuScript.SelPageC = 0;
+		Play.Start("LevelRand");
+		Play.Run("wait 0.5");
+		var preview = GameObject.Find("SubLevelDialog0");
+		int Read(string reader) {
+			preview.SendMessage(reader, 0, SendMessageOptions.DontRequireReceiver);
+			return (int)typeof(SubLevelScript).GetField("CardDefAmount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(preview.GetComponent<SubLevelScript>());
+		}
+		Assert.Equal(LevelTable1.TabDef1[0].Count(c => c == '#' || c == '@'), Read("CopyLevelBuffer1"));
+		Assert.Equal(LevelTable2.TabDef2[0].Count(c => c == '#' || c == '@'), Read("CopyLevelBuffer2"));
+	}
 }
