@@ -93,12 +93,14 @@ public static class Host {
 		Frames(1);
 	}
 
-	// Each active object with a Renderer, Text or TextMesh: its name, its art (prefab) and its text.
+	// Each active object with a Renderer, Text or TextMesh: its name, its art (prefab) and its text;
+	// then the text of each GUI label of the last frame, its lines joined.
 	static void Show() {
 		foreach (var go in Engine.objects.Where(o => o.activeInHierarchy)) {
 			string text = go.GetComponent<TextMesh>()?.text ?? go.GetComponent<UnityEngine.UI.Text>()?.text;
 			if (text == null && go.GetComponent<Renderer>() == null) continue;
 			Console.WriteLine("show " + go.name + " | " + (go.art ?? "-") + (text == null ? "" : " | " + text));
 		}
+		foreach (var text in GUI.labels) Console.WriteLine("show GUI | - | " + text.Trim().Replace("\n", "  "));
 	}
 }

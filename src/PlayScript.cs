@@ -698,6 +698,7 @@ public class PlayScript : MonoBehaviour {
 		strScore += "Tiles:"+MakeCube.CardAmount+"("+MakeCube.enPairAmounmt+")"+"\n";
 		
 		strScore  +="Times:"+FinalTimeFormatted +"\n";
+		GUI.Label (new Rect(GuiScoreTitleStartX,GuiScoreTitleStartY,GuiScoreTitleWidth,GuiScoreTitleHeight),strScore,smallFont);
 
 		if (GameOverType > 0 && GUI.Button (new Rect (Screen.width / 2 - GuiPlayWidth / 2, Screen.height / 2.15f - GuiPlayWidth/2, GuiPlayWidth, GuiPlayWidth), string.Empty, gsPlay)) {
 			Debug.Log("GUI Play");

@@ -1,6 +1,7 @@
 // Stand-in for Unity's cameras, ray tests, renderers, GUI and WWW (UnityEngine): geometry only,
 // nothing is drawn. Only the members this project uses.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -134,7 +135,9 @@ namespace UnityEngine {
 
 	public static class GUI {
 		public static GUISkin skin;
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		// The texts of this frame's labels, for Player's show; nothing is drawn.
+		internal static readonly List<string> labels = new List<string>();
+		public static void Label(Rect position, string text, GUIStyle style) { if (text != "") labels.Add(text); }
 		// True in the frame the left button is released inside the rect (GUI y runs from the top).
 		public static bool Button(Rect position, string text, GUIStyle style) =>
 			Input.up && position.Contains(new Vector2(Input.mouse.x, Screen.height - Input.mouse.y));

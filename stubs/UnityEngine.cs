@@ -248,6 +248,7 @@ namespace UnityEngine {
 				if (!Step(c)) coroutines.Remove(c);
 			}
 			foreach (var b in Ready()) Call(b, "LateUpdate");
+			GUI.labels.Clear();
 			foreach (var b in Ready()) Call(b, "OnGUI");
 			foreach (var d in destroys.Where(d => d.due <= Time.time).ToArray()) {
 				destroys.Remove(d);

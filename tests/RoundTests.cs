@@ -80,8 +80,9 @@ public class RoundTests {
 		Tap(Pair(1));
 		Assert.NotNull(Mask);
 		string time = PlayScript.FinalTimeFormatted;
-		Play.Run("wait 2");
+		Play.Run("wait 2", "show");
 		Assert.NotEqual(time, PlayScript.FinalTimeFormatted);
+		Assert.Contains("show GUI | - | Level:17  Best:   Wins:   Tiles:" + MakeCube.CardAmount + "(" + MakeCube.enPairAmounmt + ")  Times:" + PlayScript.FinalTimeFormatted, Play.Output);
 	}
 
 	[Fact]
