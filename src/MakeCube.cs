@@ -388,6 +388,7 @@ public class MakeCube : MonoBehaviour {
 				}
 			}
 		}
+		strR.Close();
 	}
 
 	void CopyLevelBufferFile() {

@@ -315,7 +315,7 @@ public class MenuScript : MonoBehaviour
                         BottonShowDown(SelPbIdx);
                         RunFunWaitTime = 0.2f;
                         CheckRayTime = 0.5f;
-                        break;
+                        return;
                     default:
                         break;
 

@@ -24,7 +24,7 @@ public class MenuTests {
 		Assert.False(Shows("MainMenuDialog/logo_zh"));
 		Play.Run("tap pb_help", "wait 0.3");
 		Assert.True(Shows("HelpDialog"));
-		Play.Run("click 10 10");
+		Play.Run("wait 0.2", "click 10 10"); // a press on help holds clicks back 0.5 s
 		Assert.False(Shows("HelpDialog"));
 		Play.Run("wait 0.5", "tap pb_play");
 		Assert.False(Shows("MainMenuDialog/pb_play"));
