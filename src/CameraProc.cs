@@ -79,17 +79,17 @@ public class CameraProc : MonoBehaviour
 		}
 		if (CamRotYTime > 0f)
 		{
-			Vector3 eulerAngles2 = transform.eulerAngles;
+			Vector3 eulerAngles = transform.eulerAngles;
 			CamRotYTime -= Time.deltaTime;
 			if (TargetYSpeed > 0f)
 			{
 				// Same clamp on pitch, with a limit of ±45 degrees.
-				if (eulerAngles2.x > 180f || eulerAngles2.x < 45f)
+				if (eulerAngles.x > 180f || eulerAngles.x < 45f)
 				{
 					transform.RotateAround(target.transform.position, Vector3.right, Time.deltaTime * TargetYSpeed);
 				}
 			}
-			else if ((eulerAngles2.x > 315f && eulerAngles2.x < 360f) || eulerAngles2.x < 180f)
+			else if ((eulerAngles.x > 315f && eulerAngles.x < 360f) || eulerAngles.x < 180f)
 			{
 				transform.RotateAround(target.transform.position, Vector3.right, Time.deltaTime * TargetYSpeed);
 			}

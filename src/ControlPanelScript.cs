@@ -59,23 +59,22 @@ public class ControlPanelScript : MonoBehaviour
 		SelPbIdx = -1;
 		camera = GetComponent<Camera>();
 		Debug.Log("camera " + camera);
-		string text = "ControlPanel";
 		for (int i = 0; i < MenuObjectCount; i++)
 		{
 			// Find fails with an exception if a named child is missing.
-			DialogMenuObject[i] = base.transform.Find(text + "/" + MenuObjectName0[i]).gameObject;
-			DialogMenuObject1[i] = base.transform.Find(text + "/" + MenuObjectName1[i]).gameObject;
+			DialogMenuObject[i] = transform.Find("ControlPanel/" + MenuObjectName0[i]).gameObject;
+			DialogMenuObject1[i] = transform.Find("ControlPanel/" + MenuObjectName1[i]).gameObject;
 			Debug.Log("DialogMenuObjectTest " + i + " " + DialogMenuObject[i]);
 		}
-		DialogPanelObject = base.transform.Find(text).gameObject;
+		DialogPanelObject = transform.Find("ControlPanel").gameObject;
 		Debug.Log("Size " + DialogPanelObject + " " + DialogMenuObject[0].GetComponent<Renderer>().bounds.size);
 		Vector3 position = DialogMenuObject[0].transform.position;
-		Vector3 vector = camera.WorldToScreenPoint(position);
-		Debug.Log("target is " + vector.x + " pixels from the left");
+		Vector3 screenCentre = camera.WorldToScreenPoint(position);
+		Debug.Log("target is " + screenCentre.x + " pixels from the left");
 		// The two logs give the screen x of the panel's centre and its right edge.
 		position.x += DialogMenuObject[0].GetComponent<Renderer>().bounds.size.x / 2f;
-		Vector3 vector2 = camera.WorldToScreenPoint(position);
-		Debug.Log("target is " + vector2.x + " pixels from the left");
+		Vector3 screenRight = camera.WorldToScreenPoint(position);
+		Debug.Log("target is " + screenRight.x + " pixels from the left");
 	}
 
 	private void Update()
@@ -118,11 +117,11 @@ public class ControlPanelScript : MonoBehaviour
 			// Only hits within 20 units count.
 			if (Physics.Raycast(_ray, out _rayhit, _fDistance))
 			{
-				string name = _rayhit.collider.gameObject.name;
+				string hitName = _rayhit.collider.gameObject.name;
 				for (int i = 0; i < MenuObjectCount; i++)
 				{
-					Debug.Log("CheckRay " + name);
-					if (name == MenuObjectName0[i])
+					Debug.Log("CheckRay " + hitName);
+					if (hitName == MenuObjectName0[i])
 					{
 						SelPbTime = 0.2f;
 						RunFunWaitTime = 0.3f;
