@@ -137,7 +137,7 @@ public class SubLevelScript : MonoBehaviour
   }
     
   /// <summary>
-  /// Layout parser: 45 ends a row, 43 ends a layer, 122 ends the level, 35 and 64 place tiles,
+  /// Layout parser: '-' ends a row, '+' ends a layer, 'z' ends the level, '#' and '@' place tiles,
   /// anything else skips a column. Columns and rows start at 1, leaving index 0 empty.
   /// </summary>
   void CopyLevelBuffer0(int rel) {
@@ -152,44 +152,44 @@ public class SubLevelScript : MonoBehaviour
         }
       }
     }
-    int object0 = 0;
-    int object1;
-    int object2;
-    int object3 = 0;
-    int object4 = 0;
-    int object5 = 0;
+    int mark = 0;
+    int k;
+    int amount;
+    int maxx = 0;
+    int maxy = 0;
+    int maxz = 0;
     fx = 1;
     fy = 1;
     fz = 0;
-    object2 = 0;
-    for (object1 = 0; object1 < 5000; ++object1) {
-      object0 = LevelTable0.TabDef0[rel][object1];
-      switch (object0) {
-      case 45:
+    amount = 0;
+    for (k = 0; k < 5000; ++k) {
+      mark = LevelTable0.TabDef0[rel][k];
+      switch (mark) {
+      case '-':
         ++fy;
         // The last finished row's width becomes the grid width, not the widest row.
-        object3 = (fx - 1);
+        maxx = (fx - 1);
         fx = 1;
         break;
-      case 43:
+      case '+':
         ++fz;
-        object4 = fy;
+        maxy = fy;
         fx = 1;
         fy = 1;
         break;
-      case 122:
-        object5 = fz;
+      case 'z':
+        maxz = fz;
         // Forces the for loop to exit after this iteration.
-        object1 = 99999;
+        k = 99999;
         break;
-      case 35:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '#':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
-      case 64:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '@':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
       default:
@@ -197,10 +197,10 @@ public class SubLevelScript : MonoBehaviour
         break;
       }
     }
-    CardDefAmount = object2;
-    DefMaxX = (object3 + 1);
-    DefMaxY = (object4 + 1);
-    DefMaxZ = object5;
+    CardDefAmount = amount;
+    DefMaxX = (maxx + 1);
+    DefMaxY = (maxy + 1);
+    DefMaxZ = maxz;
   }
     
   void CopyLevelBuffer1(int rel) {
@@ -216,42 +216,42 @@ public class SubLevelScript : MonoBehaviour
         }
       }
     }
-    int object0 = 0;
-    int object1;
-    int object2;
-    int object3 = 0;
-    int object4 = 0;
-    int object5 = 0;
+    int mark = 0;
+    int k;
+    int amount;
+    int maxx = 0;
+    int maxy = 0;
+    int maxz = 0;
     fx = 1;
     fy = 1;
     fz = 0;
-    object2 = 0;
-    for (object1 = 0; object1 < 1000; ++object1) {
-      object0 = LevelTable1.TabDef1[rel][object1];
-      switch (object0) {
-      case 45:
+    amount = 0;
+    for (k = 0; k < 1000; ++k) {
+      mark = LevelTable1.TabDef1[rel][k];
+      switch (mark) {
+      case '-':
         ++fy;
-        object3 = (fx - 1);
+        maxx = (fx - 1);
         fx = 1;
         break;
-      case 43:
+      case '+':
         ++fz;
-        object4 = fy;
+        maxy = fy;
         fx = 1;
         fy = 1;
         break;
-      case 122:
-        object5 = fz;
-        object1 = 99999;
+      case 'z':
+        maxz = fz;
+        k = 99999;
         break;
-      case 35:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '#':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
-      case 64:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '@':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
       default:
@@ -259,10 +259,10 @@ public class SubLevelScript : MonoBehaviour
         break;
       }
     }
-    CardDefAmount = object2;
-    DefMaxX = (object3 + 1);
-    DefMaxY = (object4 + 1);
-    DefMaxZ = object5;
+    CardDefAmount = amount;
+    DefMaxX = (maxx + 1);
+    DefMaxY = (maxy + 1);
+    DefMaxZ = maxz;
   }
     
   void CopyLevelBuffer2(int rel) {
@@ -277,42 +277,42 @@ public class SubLevelScript : MonoBehaviour
         }
       }
     }
-    int object0 = 0;
-    int object1;
-    int object2;
-    int object3 = 0;
-    int object4 = 0;
-    int object5 = 0;
+    int mark = 0;
+    int k;
+    int amount;
+    int maxx = 0;
+    int maxy = 0;
+    int maxz = 0;
     fx = 1;
     fy = 1;
     fz = 0;
-    object2 = 0;
-    for (object1 = 0; object1 < 8000; ++object1) {
-      object0 = LevelTable2.TabDef2[rel][object1];
-      switch (object0) {
-      case 45:
+    amount = 0;
+    for (k = 0; k < 8000; ++k) {
+      mark = LevelTable2.TabDef2[rel][k];
+      switch (mark) {
+      case '-':
         ++fy;
-        object3 = (fx - 1);
+        maxx = (fx - 1);
         fx = 1;
         break;
-      case 43:
+      case '+':
         ++fz;
-        object4 = fy;
+        maxy = fy;
         fx = 1;
         fy = 1;
         break;
-      case 122:
-        object5 = fz;
-        object1 = 99999;
+      case 'z':
+        maxz = fz;
+        k = 99999;
         break;
-      case 35:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '#':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
-      case 64:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '@':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
       default:
@@ -320,14 +320,14 @@ public class SubLevelScript : MonoBehaviour
         break;
       }
     }
-    CardDefAmount = object2;
-    DefMaxX = (object3 + 1);
-    DefMaxY = (object4 + 1);
-    DefMaxZ = object5;
+    CardDefAmount = amount;
+    DefMaxX = (maxx + 1);
+    DefMaxY = (maxy + 1);
+    DefMaxZ = maxz;
   }
 
   /// <summary>
-  /// Same parser, but a layer ends on 47 instead of 43, and rel 15 or above reads entry rel minus
+  /// Same parser, but a layer ends on '/' instead of '+', and rel 15 or above reads entry rel minus
   /// 15.
   /// </summary>
   void CopyLevelBufferRandom0(int rel) {
@@ -342,48 +342,48 @@ public class SubLevelScript : MonoBehaviour
         }
       }
     }
-    int object0 = 0;
-    int object1;
-    int object2;
-    int object3 = 0;
-    int object4 = 0;
-    int object5 = 0;
+    int mark = 0;
+    int k;
+    int amount;
+    int maxx = 0;
+    int maxy = 0;
+    int maxz = 0;
     fx = 1;
     fy = 1;
     fz = 0;
-    object2 = 0;
-    for (object1 = 0; object1 < 13000; ++object1) {
+    amount = 0;
+    for (k = 0; k < 13000; ++k) {
       if (rel < 15) {
-        object0 = LevelRandTable0.TabDef00[rel][object1];
+        mark = LevelRandTable0.TabDef00[rel][k];
       } else {
-        object0 = LevelRandTable1.TabDef0[rel - 15][object1];
+        mark = LevelRandTable1.TabDef0[rel - 15][k];
       }
-      switch (object0) {
-      case 45:
+      switch (mark) {
+      case '-':
         ++fy;
-        object3 = (fx - 1);
+        maxx = (fx - 1);
         fx = 1;
         break;
-      case 47:
+      case '/':
         ++fz;
-        object4 = fy;
+        maxy = fy;
         fx = 1;
         fy = 1;
         break;
-      case 122:
+      case 'z':
         { 
-          object5 = fz;
-          object1 = 99999;
+          maxz = fz;
+          k = 99999;
         }
         break;
-      case 35:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '#':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
-      case 64:
-        childCubeObjLoc[fx, fy, fz] = object0;
-        ++object2;
+      case '@':
+        childCubeObjLoc[fx, fy, fz] = mark;
+        ++amount;
         ++fx;
         break;
       default:
@@ -391,15 +391,15 @@ public class SubLevelScript : MonoBehaviour
         break;
       }
     }
-    CardDefAmount = object2;
-    DefMaxX = (object3 + 1);
-    DefMaxY = (object4 + 1);
-    DefMaxZ = object5;
+    CardDefAmount = amount;
+    DefMaxX = (maxx + 1);
+    DefMaxY = (maxy + 1);
+    DefMaxZ = maxz;
   }
 	
   /// <summary>
   /// Centers columns around zero: with DefMaxX 5, column 1 gives (0 - 2 + 0.5) * 0.27 = -0.405.
-  /// Tiles coded 64 shift half a step left.
+  /// Tiles coded '@' shift half a step left.
   /// </summary>
   float CaleLocPointX(int rex, int rez, int check) {
     rex--;
@@ -445,10 +445,10 @@ public class SubLevelScript : MonoBehaviour
         for (fx = 1; fx < DefMaxX; ++fx) {
           check = -1;
           // Rows are read from DefMaxY - fy, so the first layout row ends up at the top.
-          if (childCubeObjLoc[fx, DefMaxY - fy, fz] == 35) {
+          if (childCubeObjLoc[fx, DefMaxY - fy, fz] == '#') {
             check = 0;
           }
-          if (childCubeObjLoc[fx, DefMaxY - fy, fz] == 64) {
+          if (childCubeObjLoc[fx, DefMaxY - fy, fz] == '@') {
             check = 1;
           }
 					

@@ -152,51 +152,51 @@ public class SubLevelType1Script : MonoBehaviour
 	void CopyLevelBufferRandom0(int rel)
 	{
 		int fx, fy;		
-		for(int xa=0;xa<12;xa++) {
-			for(int xb=0;xb<14;xb++) {
-				for(int xc=0;xc<32;xc++) {
-					childCubeObjLoc[xc,xb,xa] = 0;
+		for(int z=0;z<12;z++) {
+			for(int y=0;y<14;y++) {
+				for(int x=0;x<32;x++) {
+					childCubeObjLoc[x,y,z] = 0;
 				}
 			}
 		}
 		
-		int Object0 = 0;			
+		int mark = 0;			
 		// Unlike SubLevelScript, width and depth track the widest row and deepest layer seen.
-		int Object1, Amount, MaxX = 0, MaxY = 0, MaxZ = 0;;
+		int k, Amount, MaxX = 0, MaxY = 0, MaxZ = 0;
 		fx = 1;
 		fy = 1;
 		int fz = 0;
 		Amount = 0;	
 		
-		for(Object1 = 0; Object1 < 5000; Object1++) {
+		for(k = 0; k < 5000; k++) {
 			// Below 15 reads LevelRandTable0.TabDef00; otherwise LevelRandTable1 entry rel minus
 			// 15.
-			if(rel<15) {Object0 = LevelRandTable0.TabDef00[rel][Object1];}
-			else {Object0 = LevelRandTable1.TabDef0[rel-15][Object1];}
-			switch (Object0) {
-			case 45 :	//'-'			    
+			if(rel<15) {mark = LevelRandTable0.TabDef00[rel][k];}
+			else {mark = LevelRandTable1.TabDef0[rel-15][k];}
+			switch (mark) {
+			case '-' :			    
 				fy++;				
 				if(MaxX<fx-1) {MaxX =fx-1;}
 				fx = 1; 
 				break;
-			case 47 :	//'/'
+			case '/' :
 				fz++;
 				if(MaxY<fy) { MaxY =fy;}
 				fx = 1;
 				fy = 1;
 				break;
-			case 122 :
+			case 'z' :
 				MaxZ = fz;
 				// Exit value only needs to pass 5000.
-				Object1 = 9999;
+				k = 9999;
 				break;			
-			case 35 :
-				childCubeObjLoc[fx, fy, fz] = Object0;
+			case '#' :
+				childCubeObjLoc[fx, fy, fz] = mark;
 				Amount++;
 				fx ++;
 				break;
-			case 64 :
-				childCubeObjLoc[fx, fy, fz] = Object0;
+			case '@' :
+				childCubeObjLoc[fx, fy, fz] = mark;
 				Amount++;
 				fx ++;
 				break;
@@ -256,8 +256,8 @@ public class SubLevelType1Script : MonoBehaviour
 				for (fx = 1; fx < DefMaxX; fx++)
 				{
 					check = -1;
-					if (childCubeObjLoc[fx, DefMaxY-fy, fz] == 35) { check = 0;}
-					if (childCubeObjLoc[fx, DefMaxY-fy, fz] == 64) { check = 1;}
+					if (childCubeObjLoc[fx, DefMaxY-fy, fz] == '#') { check = 0;}
+					if (childCubeObjLoc[fx, DefMaxY-fy, fz] == '@') { check = 1;}
 					if(check<0) {continue;}	//step			
 					locx = CaleLocPointX(fx, fz, check);					
 					locy = CaleLocPointY(fy);
