@@ -150,24 +150,24 @@ public class LevelRandScript : MonoBehaviour
 
 			// Each preview copy is spawned at its own z (100, 200, 300) and gets its own viewport
 			// rect.
-			Vector3 tmp=new Vector3(-100.0f,-100.0f,100.0f);
+			Vector3 pos=new Vector3(-100.0f,-100.0f,100.0f);
 			Object prefab = Resources.Load("Level/SubLevelDialog");
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
-			DialogLevel[0] = Instantiate(prefab, tmp,quatAng) as GameObject;
+			DialogLevel[0] = Instantiate(prefab, pos,quatAng) as GameObject;
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
 			DialogLevel[0].name="SubLevelDialog"+0;
 			DialogLevel[0].SendMessage("SetCamPos",CamRect0,SendMessageOptions.DontRequireReceiver);
 
-			tmp=new Vector3(-100.0f,-100.0f,200.0f);
+			pos=new Vector3(-100.0f,-100.0f,200.0f);
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
-			DialogLevel[1] = Instantiate(prefab, tmp,quatAng) as GameObject;
+			DialogLevel[1] = Instantiate(prefab, pos,quatAng) as GameObject;
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
 			DialogLevel[1].name="SubLevelDialog"+1;
 			DialogLevel[1].SendMessage("SetCamPos",CamRect1,SendMessageOptions.DontRequireReceiver);
 
-			tmp=new Vector3(-100.0f,-100.0f,300.0f);
+			pos=new Vector3(-100.0f,-100.0f,300.0f);
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
-			DialogLevel[2] = Instantiate(prefab, tmp,quatAng) as GameObject;
+			DialogLevel[2] = Instantiate(prefab, pos,quatAng) as GameObject;
 			quatAng.eulerAngles = new Vector3(0, 0, 0);
 			DialogLevel[2].name="SubLevelDialog"+2;
 			DialogLevel[2].SendMessage("SetCamPos",CamRect2,SendMessageOptions.DontRequireReceiver);
@@ -179,16 +179,16 @@ public class LevelRandScript : MonoBehaviour
 
 	void CreateAllCube(int page)
 	{
-		int n,ret;
+		int n,level;
 		// First level index on the page: page 2 starts at 6 and shows 6, 7 and 8.
 		int idx=page*LCamPosMax;
 
 		for(n=0;n<LCamPosMax;n++)
 		{
-			ret=idx+n;
-			if(ret<MaxLevel[SelThemes])
+			level=idx+n;
+			if(level<MaxLevel[SelThemes])
 			{
-				DialogLevel[n].SendMessage("CreateLevelRandom",ret,SendMessageOptions.DontRequireReceiver);
+				DialogLevel[n].SendMessage("CreateLevelRandom",level,SendMessageOptions.DontRequireReceiver);
 			}
 			else
 			{
@@ -288,17 +288,17 @@ public class LevelRandScript : MonoBehaviour
 	void ReadRecord(int ret)
 	{
 		int n;
-		int w=100;
-		for(n=0;n<w;n++)
+		int max=100;
+		for(n=0;n<max;n++)
 		{
-			string w4="RecordTimeC"+ret+"_"+n;
-			RecordTime[n]=PlayerPrefs.GetFloat(w4);
+			string key="RecordTimeC"+ret+"_"+n;
+			RecordTime[n]=PlayerPrefs.GetFloat(key);
 			if(RecordTime[n]<=0)
 			{
 				RecordTime[n]=0;
 			}
-			w4="RecordCountC"+ret+"_"+n;
-			RecordCount[n]=PlayerPrefs.GetInt(w4);
+			key="RecordCountC"+ret+"_"+n;
+			RecordCount[n]=PlayerPrefs.GetInt(key);
 			if(RecordCount[n]<=0)
 			{
 				RecordCount[n]=0;
@@ -312,19 +312,19 @@ public class LevelRandScript : MonoBehaviour
 	/// </summary>
 	int GetTouchObjXY(float thx,float thy)
 	{
-		float w = RightBorder - LeftBorder;
+		float gw = RightBorder - LeftBorder;
 		int n;
 		for(n=0;n<LCamPosMax;n++)
 		{
-			// Example: borders -5 and 5 give w = 10. Slot 0 spans x -4 to -1.5, slot 1 spans -1.25
+			// Example: borders -5 and 5 give gw = 10. Slot 0 spans x -4 to -1.5, slot 1 spans -1.25
 			// to 1.25 and slot 2 spans 1.5 to 4. Taps in the gaps hit nothing.
-			float w1=LeftBorder +w*CamRect[n].x ;
+			float gx=LeftBorder +gw*CamRect[n].x ;
 
-			if(thx<w1)continue;
+			if(thx<gx)continue;
 
-			w1=LeftBorder +w*(CamRect[n].x+CamRect[n].width) ;
+			gx=LeftBorder +gw*(CamRect[n].x+CamRect[n].width) ;
 
-			if(thx>w1)continue;
+			if(thx>gx)continue;
 
 			if(thy<CamRangeY0)continue;
 			if(thy>CamRangeY1)continue;
@@ -369,11 +369,11 @@ public class LevelRandScript : MonoBehaviour
 					{
 						// The integer Range excludes its upper bound, so the pick is 0 to
 						// MaxLevel-1.
-						int w2=UnityEngine.Random.Range(0,MaxLevel[SelThemes]);
-						MenuScript.SelLevelC=w2;
+						int level=UnityEngine.Random.Range(0,MaxLevel[SelThemes]);
+						MenuScript.SelLevelC=level;
 						{
-							SelLevel=w2;	
-							SelLevel1=w2+1;
+							SelLevel=level;	
+							SelLevel1=level+1;
 						}
 						StartScript.BannerViewReloadFlag=true;
 						Application.LoadLevel("MainGame");
@@ -433,21 +433,21 @@ public class LevelRandScript : MonoBehaviour
 
 		if(Input.GetMouseButtonDown (0))
 		{
-			var cameraPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			var wpos            = new Vector2 (cameraPos.x,cameraPos.y);
+			var touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			var wpos            = new Vector2 (touchPos.x,touchPos.y);
 
-			int w3=GetTouchObjXY(wpos.x,wpos.y);
-			if(w3>=1)
+			int SelIdx=GetTouchObjXY(wpos.x,wpos.y);
+			if(SelIdx>=1)
 			{
-				w3--;
+				SelIdx--;
 				// Slot to level: slot index 1 on page 3 gives 1+9 = 10.
-				w3+=SelPage*LCamPosMax;
+				SelIdx+=SelPage*LCamPosMax;
 				// A slot past the last level takes the tap and does nothing.
-				if(w3<MaxLevel[SelThemes])
+				if(SelIdx<MaxLevel[SelThemes])
 				{
-					MenuScript.SelLevelC=w3;
+					MenuScript.SelLevelC=SelIdx;
 					QuitMode=true;
-					Debug.Log("Sel "+w3);
+					Debug.Log("Sel "+SelIdx);
 					StartScript.BannerViewReloadFlag=true;
 					Application.LoadLevel("MainGame");
 				}
