@@ -120,7 +120,6 @@ public class LevelType1Script : MonoBehaviour {
 		QuitMode = false;
       
       {	
-					int ret;
 					int i;
         				
 			ReadRecord(0);
@@ -283,7 +282,6 @@ Debug.Log("Clicked!"+MaxLevel[0]+" "+SelThemes);
 	/// </summary>
 	private int GetTouchObjXY(float thx,float thy){
     		int i;
-    		int retNg = -1;
     		float gw = RightBorder-LeftBorder;
 
     			for(i=0;i<LCamPosMax;i++){
@@ -413,7 +411,6 @@ Debug.Log("Checkray "+name1);
 	
 	void OnGUI () {
 
-      int ret;
       string txt;
 			// Times under 5 seconds are treated as no record; minutes include whole hours so 1 h 2
 			// min 3 s shows as 62:03.

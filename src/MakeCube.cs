@@ -381,7 +381,6 @@ public class MakeCube : MonoBehaviour {
 			}
 			if(strUnitInfo.Length >= 3) {
 				strTrim = strUnitInfo.Trim(charsToTrim);
-				int tmpcc = (int)strTrim[0];
 				FileTabDef0 += strTrim;
 				if(strTrim[0] == 'z') {
 					break;
@@ -620,28 +619,24 @@ public class MakeCube : MonoBehaviour {
 		float returnV;
 		rex--;
 		if((DefMaxX & 1)==0) {
-			returnV  = ((float)(rex-(DefMaxX/2)+(float)1.0))*MasterStepX;
+			returnV  = (rex-(DefMaxX/2)+1f)*MasterStepX;
 		}else {
-			returnV  = ((float)(rex-(DefMaxX/2)+(float)0.5))*MasterStepX;
+			returnV  = (rex-(DefMaxX/2)+0.5f)*MasterStepX;
 		}
 		if(check != 0) {
-			returnV -= ((float)0.5)*MasterStepX;
+			returnV -= 0.5f*MasterStepX;
 		}
 			return returnV;
 	}
 	
 	float CaleLocPointY(int rey) {
-		float tempf;
 		rey--;
-		tempf = (float)rey;
-		return ((tempf-(float)((float)(DefMaxY)/2f)+ScrOffsetY))*MasterStepY;
+		return (rey-DefMaxY/2f+ScrOffsetY)*MasterStepY;
 	}
 
 	float CaleLocPointZ(int rez) {
-		float floatz;
 		rez -= 4;
-		floatz = (float)rez;
-		return (-floatz*MasterStepZ)-(MasterStepZ*2f);
+		return (-rez*MasterStepZ)-(MasterStepZ*2f);
 	}
 
 	void CreateCube(int val) {
@@ -675,9 +670,9 @@ public class MakeCube : MonoBehaviour {
 					if(kkcheck < 0) {
 						continue;
 					}
-					fZ = CaleLocPointX(i, k,kkcheck);
+					fX = CaleLocPointX(i, k,kkcheck);
 					fY = CaleLocPointY(j);
-					fX = CaleLocPointZ(k);
+					fZ = CaleLocPointZ(k);
 					int typeg;
 					typeg = TabDefBuf[numberOfCube];
 					string stys = string.Empty;
@@ -687,7 +682,7 @@ public class MakeCube : MonoBehaviour {
 							break;
 						}
 					}
-					v = new Vector3(fZ,fY,fX);
+					v = new Vector3(fX,fY,fZ);
 
 					obj = Resources.Load(stys);
 
@@ -709,16 +704,14 @@ public class MakeCube : MonoBehaviour {
 	}
 
 	void CreateMaskCube() {
-		int i,j;
 		float fX, fY, fZ;
 		Vector3 v;
 		UnityEngine.Object obj = null;
-		int numberOfCube = 0;
 
-		fZ = CaleLocPointX(0, 0, 0);
+		fX = CaleLocPointX(0, 0, 0);
 		fY = CaleLocPointY(0);
-		fX = CaleLocPointZ(0);
-		v = new Vector3(fZ,fY,fX);
+		fZ = CaleLocPointZ(0);
+		v = new Vector3(fX,fY,fZ);
 		obj = Resources.Load(BoxMaskName);
 		quatAng.eulerAngles = new Vector3(0,180,0);
 		childCubeMask0 = Instantiate(obj,v,quatAng) as GameObject;
@@ -727,18 +720,16 @@ public class MakeCube : MonoBehaviour {
 		childCubeMask0.SetActive(false);
 		childCubeMask0.transform.parent = MjMastObj.transform;
 
-		fZ = CaleLocPointX(0, 0,0);
+		fX = CaleLocPointX(0, 0,0);
 		fY = CaleLocPointY(0);
-		fX = CaleLocPointZ(0);
-		v = new Vector3(fZ,fY,fX);
+		fZ = CaleLocPointZ(0);
+		v = new Vector3(fX,fY,fZ);
 		quatAng.eulerAngles = new Vector3(0,0,0);
 		childCubeMask1 = Instantiate(obj,v,quatAng) as GameObject;
 		quatAng.eulerAngles = new Vector3(0,0,0);
 		childCubeMask1.name = "MJMask1";
 		childCubeMask1.SetActive(false);
 		childCubeMask1.transform.parent = MjMastObj.transform;
-
-		string stys;
 	}
 
 	void ShowMaskCube0(Vector3 pos) {
@@ -874,10 +865,10 @@ public class MakeCube : MonoBehaviour {
 					if(childCubeObjLoc[i1,i2,i3]=='@') {
 						lk1 = 1;
 					}
-					fZ = CaleLocPointX(i1, i3,lk1);
+					fX = CaleLocPointX(i1, i3,lk1);
 					fY = CaleLocPointY(i2);
-					fX = CaleLocPointZ(i3);
-					v = new Vector3(fZ,fY,fX);
+					fZ = CaleLocPointZ(i3);
+					v = new Vector3(fX,fY,fZ);
 					v = v + MjMastObj.transform.position; 
 					childCubeObjOrgPos[i1,i2,i3] = childCubeObj[ulk].transform.position;
 					childCubeObjDistance[i1,i2,i3] = Vector3.Distance(childCubeObjOrgPos[i1,i2,i3],v);
@@ -922,12 +913,12 @@ public class MakeCube : MonoBehaviour {
 						lk1 = 1;
 					}
 					
-					fZ = CaleLocPointX(id, kd,lk1);
+					fX = CaleLocPointX(id, kd,lk1);
 					
 					fY = CaleLocPointY(jd);
 					
-					fX = CaleLocPointZ(kd);
-					v = new Vector3(fZ,fY,fX);
+					fZ = CaleLocPointZ(kd);
+					v = new Vector3(fX,fY,fZ);
 					v = v + MjMastObj.transform.position; 
 					if(childCubeObj[i].transform.position == v) {
 						childCubeObjOrgPos[id,jd,kd] = v;
@@ -1215,10 +1206,8 @@ public class MakeCube : MonoBehaviour {
 	}
 
 	bool CheckGropEnPair(int selx, int sely, int selz) {
-		int cntp =0;
 		int i,j;
 		int k;
-		bool flag;
 		for(k=0;k<DefMaxZ;k++) {
 			for(j=1;j<DefMaxY;j++) {
 				for(i=1;i<DefMaxX;i++) {
@@ -1289,8 +1278,6 @@ public class MakeCube : MonoBehaviour {
 
 	void SeledObject(string str) {
 		int retn;
-		int i;
-		int k;
 		GameObject obj = GameObject.Find(str);
 		Vector3 pos=obj.transform.position;
 		if(BusyTime > 0f) {
@@ -1369,33 +1356,32 @@ public class MakeCube : MonoBehaviour {
 		int i2 = str.IndexOf(':',i1+1);
 		int i3 = str.IndexOf(':',i2+1);
 		int i4 = str.IndexOf(':',i3+1);
-		strm = str.Substring(0,i1);
 		strm = str.Substring(i1+1);
-		int l3 = (int)(strm[0]-'0');
+		int idx = strm[0]-'0';
 		if((strm[1] >= '0') && (strm[1] <= '9')) {
-			l3 *=10;l3 += (int)(strm[1]-'0');
+			idx *=10;idx += strm[1]-'0';
 		}
 		if((strm[2] >= '0') && (strm[2] <= '9')) {
-			l3 *=10;l3 += (int)(strm[2]-'0');
+			idx *=10;idx += strm[2]-'0';
 		}
 		strm = str.Substring(i2+1);
-		int l1 = (int)(strm[0]-'0');
+		int locX = strm[0]-'0';
 		if((strm[1] >= '0') && (strm[1] <= '9')) {
-			l1 *=10;l1 += (int)(strm[1]-'0');
+			locX *=10;locX += strm[1]-'0';
 		}
 		strm = str.Substring(i3+1);
-		int l0 = (int)(strm[0]-'0');
+		int locY = strm[0]-'0';
 		if((strm[1] >= '0') && (strm[1] <= '9')) {
-			l0 *=10;l0 += (int)(strm[1]-'0');
+			locY *=10;locY += strm[1]-'0';
 		}
 		strm = str.Substring(i4+1);
-		int l2 = (int)(strm[0]-'0');
+		int locZ = strm[0]-'0';
 		if((strm.Length > 1) && (strm[1] >= '0') && (strm[1] <= '9')) {
-			l2 *=10;l2 += (int)(strm[1]-'0');
+			locZ *=10;locZ += strm[1]-'0';
 		}
-		TouchLocXR = l1;
-		TouchLocYR = l0;
-		TouchLocZR = l2;
+		TouchLocXR = locX;
+		TouchLocYR = locY;
+		TouchLocZR = locZ;
 	}
 	
 }
