@@ -261,15 +261,15 @@ Debug.Log("Clicked!"+MaxLevel[0]+" "+SelThemes);
 			
 			int max = 100; 
 			for(i=0;i<max;i++){
-        		string str1 = "RecordTimeC"+ret+"_"+i;
-				    RecordTime[i] = PlayerPrefs.GetFloat(str1);
+        		string key = "RecordTimeC"+ret+"_"+i;
+				    RecordTime[i] = PlayerPrefs.GetFloat(key);
 				    // Missing keys read back as zero, and negatives are clamped to zero, so an
 				    // unplayed level always shows no record.
 				    if(RecordTime[i]<=0){
 				        RecordTime[i] = 0;
 				    }
-				    str1 = "RecordCountC"+ret+"_"+i;
-				    RecordCount[i] = PlayerPrefs.GetInt(str1);
+				    key = "RecordCountC"+ret+"_"+i;
+				    RecordCount[i] = PlayerPrefs.GetInt(key);
 				    if(RecordCount[i]<=0){
 				        RecordCount[i] = 0;
 				    }
@@ -367,8 +367,8 @@ Debug.Log("Clicked!"+MaxLevel[0]+" "+SelThemes);
    	}
  
  		if (Input.GetMouseButtonDown(0)){
-       Vector3    nw = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-       Vector2    worldPoint = new Vector2(nw.x, nw.y);
+       Vector3    touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+       Vector2    worldPoint = new Vector2(touchPos.x, touchPos.y);
  
  			int SelIdx = GetTouchObjXY( worldPoint.x,worldPoint.y);
  			// A tap on a level slot takes priority and returns before the 3D button raycast, so
@@ -390,12 +390,12 @@ Debug.Log("Sel "+SelIdx);
             _ray = _camPlayer.ScreenPointToRay (Input.mousePosition);
             if (Physics.Raycast (_ray, out _rayhit, _fDistance)){
  				
-                 string name1 = _rayhit.collider.gameObject.name;       
-Debug.Log("Checkray "+name1);			
+                 string hitName = _rayhit.collider.gameObject.name;       
+Debug.Log("Checkray "+hitName);			
 				int i;
 				
 					for(i=0;i<MenuMax;i++){
-						if(name1==MenuNameString0[i]){
+						if(hitName==MenuNameString0[i]){
 							SelPbIdx = i;
 							SelPbTime = 0.1f;
 							BottonShowDown(SelPbIdx);		// ボタンアニメ
@@ -416,8 +416,8 @@ Debug.Log("Checkray "+name1);
 			// min 3 s shows as 62:03.
 			if(LevelType1Script.RecordTime[SelLevel]>=5.0f){
       		System.TimeSpan ts = System.TimeSpan.FromSeconds(LevelType1Script.RecordTime[SelLevel]); 
-			string ky = System.String.Format("{0:D2}:{1:D2}",(ts.Hours*60+ts.Minutes),ts.Seconds); //"mm\":\"ss\""
-				txt = "Level:"+SelLevel1 +"   Best:"+ky + "  Wins:"+LevelType1Script.RecordCount[SelLevel];
+			string bestTime = System.String.Format("{0:D2}:{1:D2}",(ts.Hours*60+ts.Minutes),ts.Seconds); //"mm\":\"ss\""
+				txt = "Level:"+SelLevel1 +"   Best:"+bestTime + "  Wins:"+LevelType1Script.RecordCount[SelLevel];
 			}else{
 				txt = "Level:"+SelLevel1;
 			}

@@ -62,8 +62,6 @@ public class MenuAniProc : MonoBehaviour
     {
         CopyLevelBuffer(val);
 
-        string gogo = gameObject.name;
-
         CreateCube(0);              //產生麻將牌
     }
 

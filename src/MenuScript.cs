@@ -8,7 +8,7 @@ public class MenuScript : MonoBehaviour
 {
     public static int RunStep = 0;
 
-    private GUIStyle gs99 = new GUIStyle();
+    private GUIStyle gsMyAds = new GUIStyle();
     public static int[] SelLevel = new int[3] { 0, 0, 0 };
     public static int SelPage = 0;
     public static int SelThemes = 0;
@@ -299,9 +299,9 @@ public class MenuScript : MonoBehaviour
             _ray = _camPlayer.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(_ray, out _rayhit, _fDistance))
             {
-                string res = _rayhit.collider.gameObject.name;
-                Debug.Log("Checkray " + res);
-                switch (res)
+                string hitName = _rayhit.collider.gameObject.name;
+                Debug.Log("Checkray " + hitName);
+                switch (hitName)
                 {
                     case "pb_play":
                         SelPbIdx = 1;
@@ -331,7 +331,7 @@ public class MenuScript : MonoBehaviour
     {
         if (MainPage == 0 && MyAdsLoadFlag && ShowMyAdsFlag)
         {
-            if (GUI.Button(new Rect(MyAdsStartX, MyAdsStartY, MyAdsWidth, MyAdsHeight), string.Empty, gs99))
+            if (GUI.Button(new Rect(MyAdsStartX, MyAdsStartY, MyAdsWidth, MyAdsHeight), string.Empty, gsMyAds))
             {
                 Debug.Log("Loadurl");
                 StepCount = 0.5f;
@@ -344,25 +344,25 @@ public class MenuScript : MonoBehaviour
 
     IEnumerator GetPhotos()
     {
-        string str0 = Environment.GetEnvironmentVariable("PROMOTION_HOST") ?? "http://203.0.113.5";
-        string str1 = "/apps/games_evrera/promotion/pdoris.php?type=supremediamond";
-        string str2 = "&height=" + Screen.height + "&width=" + Screen.width + "&lang=" + Langauge + "&seque=2000";
-        WWW wwwData = new WWW(str0 + str1 + str2);
+        string host = Environment.GetEnvironmentVariable("PROMOTION_HOST") ?? "http://203.0.113.5";
+        string path = "/apps/games_evrera/promotion/pdoris.php?type=supremediamond";
+        string query = "&height=" + Screen.height + "&width=" + Screen.width + "&lang=" + Langauge + "&seque=2000";
+        WWW wwwData = new WWW(host + path + query);
         yield return wwwData;
         string str = wwwData.text;
 
         JsonData jsonData = JsonMapper.ToObject(str);
         int enable = (int)jsonData["enable"];
-        string message = (string)jsonData["picture"];
+        string picture = (string)jsonData["picture"];
         MyAdsUrl = (string)jsonData["url"];
-        Debug.Log("enable = " + enable + "picture = " + message + "url = " + MyAdsUrl);
+        Debug.Log("enable = " + enable + "picture = " + picture + "url = " + MyAdsUrl);
 
         if (enable == 1)
         {
-            WWW wwwPic = new WWW(str0 + "/apps/games_evrera/promotion/" + message);
+            WWW wwwPic = new WWW(host + "/apps/games_evrera/promotion/" + picture);
             yield return wwwPic;
             texture2DWeb = wwwPic.texture;
-            gs99.normal.background = texture2DWeb;
+            gsMyAds.normal.background = texture2DWeb;
             MyAdsLoadFlag = true;
             float MyAdsScale;
             if (Screen.width > Screen.height)

@@ -132,7 +132,7 @@ public class PlayScript : MonoBehaviour {
 	void Start () {
 		// Width-to-height ratio of the screen, logged only; the bar layout below always uses the
 		// 1920 textures.
-		RateWH = (float)Screen.width/(float)Screen.height;
+		RateWH = (float)Screen.width/Screen.height;
 
 		CubeManager= GameObject.Find ("Scripts");
 		CamManager= GameObject.Find ("Main Camera");
@@ -403,14 +403,14 @@ public class PlayScript : MonoBehaviour {
 			// against it.
 			if(!ScrZoom)
 			{
-				initialTouch0Position=(Vector3)ScrTouch0.position;
-				initialTouch1Position=(Vector3)ScrTouch1.position;
+				initialTouch0Position=ScrTouch0.position;
+				initialTouch1Position=ScrTouch1.position;
 				initialCameraPosition=Camera.main.transform.position;
-				initialMidPointScreen=(Vector3)((ScrTouch0.position+ScrTouch1.position)/2);
+				initialMidPointScreen=(ScrTouch0.position+ScrTouch1.position)/2;
 				ScrTouchDistanceo=Vector3.Distance(initialTouch0Position,initialTouch1Position);
 				ScrZoom=true;
 			}else{
-				float FingerDistance1 = Vector3.Distance((Vector3)ScrTouch0.position,(Vector3)ScrTouch1.position);
+				float FingerDistance1 = Vector3.Distance(ScrTouch0.position,ScrTouch1.position);
 			float FingerDistance=FingerDistance1-ScrTouchDistanceo;
 			float UnitSize=1.85f;
 				// Finger spread must change by more than 1.85 pixels before zooming; spreading
@@ -426,9 +426,9 @@ public class PlayScript : MonoBehaviour {
 					// Rebases the spread after each step so zoom follows the change between steps,
 					// not the total since the pinch began.
 					ScrTouchDistanceo=FingerDistance1;					
-					initialTouch0Position=(Vector3)ScrTouch0.position;
-					initialTouch1Position=(Vector3)ScrTouch1.position;
-					initialMidPointScreen=(Vector3)((ScrTouch0.position+ScrTouch1.position)/2);
+					initialTouch0Position=ScrTouch0.position;
+					initialTouch1Position=ScrTouch1.position;
+					initialMidPointScreen=(ScrTouch0.position+ScrTouch1.position)/2;
 					ScrMove=false;
 				}
 				}
@@ -504,15 +504,14 @@ public class PlayScript : MonoBehaviour {
 			_ray = _camPlayer.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(_ray,out _rayhit, _fDistance))
 				{
-				var index = _rayhit.collider.gameObject;
-				string glyph=index.name;
-				Debug.Log("CheckRayMain "+glyph);
+				string hitName=_rayhit.collider.gameObject.name;
+				Debug.Log("CheckRayMain "+hitName);
 				// Only objects whose name starts with 'M' count as tiles; their name is sent to
 				// the tile manager as the selection.
-				if(glyph[0]=='M')
+				if(hitName[0]=='M')
 					{
 					GetACardFlag=true;
-					CubeManager.SendMessage("SeledObject", glyph, SendMessageOptions.DontRequireReceiver);
+					CubeManager.SendMessage("SeledObject", hitName, SendMessageOptions.DontRequireReceiver);
 					}
 				}
 			}
@@ -532,16 +531,15 @@ public class PlayScript : MonoBehaviour {
 					_ray = CamMenu.ScreenPointToRay(Input.mousePosition);
 					if (Physics.Raycast(_ray,out _rayhit, _fDistance))
 							{
-							var index = _rayhit.collider.gameObject;
-							string glyph=index.name;
-							Debug.Log("CheckRayMenu "+glyph);
+							string hitName=_rayhit.collider.gameObject.name;
+							Debug.Log("CheckRayMenu "+hitName);
 							
-				if(glyph=="done_menu")
+				if(hitName=="done_menu")
 					{
 					SelMenuFunction = 3;
 					KeyBusyTime=0.75f;
 					}
-				if(glyph=="done_again")
+				if(hitName=="done_again")
 					{
 						SelMenuFunction = 1;
 						KeyBusyTime=0.75f;
@@ -636,12 +634,12 @@ public class PlayScript : MonoBehaviour {
 
 	private void CreateFinalDialog(){
 		Vector3 pos;
-		UnityEngine.Object resourceSoundY = null;
+		UnityEngine.Object prefab = null;
 		
-		resourceSoundY = Resources.Load("Dialog/FinalDialog");
+		prefab = Resources.Load("Dialog/FinalDialog");
 		pos=new Vector3(100,200,200);
 		quatAng.eulerAngles=new Vector3(0,0,0);
-		FinalDialog = Instantiate (resourceSoundY, pos, Quaternion.identity) as GameObject;
+		FinalDialog = Instantiate (prefab, pos, Quaternion.identity) as GameObject;
 	}
 
 	
@@ -681,7 +679,7 @@ public class PlayScript : MonoBehaviour {
 			if (RunTime < 6000) 
 				{CurrentRunTime = RunTime;}
 
-			TimeSpan TSpan = TimeSpan.FromSeconds ((double)CurrentRunTime);
+			TimeSpan TSpan = TimeSpan.FromSeconds (CurrentRunTime);
 			// Hours are folded into minutes, so 3725 seconds shows as 62:05.
 			FinalTimeFormatted = String.Format ("{0:D2}:{1:D2}", TSpan.Hours * 60 + TSpan.Minutes
 			                                    , TSpan.Seconds);
@@ -715,13 +713,13 @@ public class PlayScript : MonoBehaviour {
 	private void ReadRecord (int rel){
 		string key;
 		int retI = 0;
-						key = key = "RecordTimeC" + retI +"_"+ rel;
+						key = "RecordTimeC" + retI +"_"+ rel;
 						RecordTime = PlayerPrefs.GetFloat (key);
 		if(RecordTime<5)RecordTime=0;
 						key = "RecordCountC" + retI +"_"+ rel;
 						RecordCount = PlayerPrefs.GetInt (key);
 		if (RecordTime >=5) {
-						TimeSpan TSpan = TimeSpan.FromSeconds ((double)RecordTime);
+						TimeSpan TSpan = TimeSpan.FromSeconds (RecordTime);
 						RecordTimeString = String.Format ("{0:D2}:{1:D2}", TSpan.Hours * 60 + TSpan.Minutes
 						                                  , TSpan.Seconds);
 						RecordCountString = "" + RecordCount;
