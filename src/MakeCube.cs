@@ -306,13 +306,13 @@ public class MakeCube : MonoBehaviour {
 		}
 
 		int num=0;
-		int ah;
-		int bl;
+		int kinds;
+		int pairs;
 		if(amount <=136) {
-			ah = amount / 4;
-			bl = amount - ah;
-			bl /= 2;
-			for(ii=0;ii<ah;ii++) {
+			kinds = amount / 4;
+			pairs = amount - kinds;
+			pairs /= 2;
+			for(ii=0;ii<kinds;ii++) {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
@@ -324,25 +324,25 @@ public class MakeCube : MonoBehaviour {
 			}
 		}else if(amount <= 136+68) {
 			Debug.Log("Amount204 " + amount);
-			ah = 34;
-			bl = amount-136+1;
-			bl /= 2;
-			for(ii=0;ii<ah;ii++) {
+			kinds = 34;
+			pairs = amount-136+1;
+			pairs /= 2;
+			for(ii=0;ii<kinds;ii++) {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 			}
-			for(ii=0;ii<bl;ii++) {
+			for(ii=0;ii<pairs;ii++) {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 			}
 		}else if(amount <= 136+136) {
 			Debug.Log("Amount272 " + amount);
-			ah = 34;
-			bl = amount-204+1;
-			bl /= 2;
-			for(ii=0;ii<ah;ii++) {
+			kinds = 34;
+			pairs = amount-204+1;
+			pairs /= 2;
+			for(ii=0;ii<kinds;ii++) {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
@@ -350,7 +350,7 @@ public class MakeCube : MonoBehaviour {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 			}
-			for(ii=0;ii<bl;ii++) {
+			for(ii=0;ii<pairs;ii++) {
 				TabDefBuf[num++] = tmpTab[ii];
 				TabDefBuf[num++] = tmpTab[ii];
 			}
@@ -655,36 +655,36 @@ public class MakeCube : MonoBehaviour {
 		}
 
 		int numberOfCube = 0;
-		int templ;
+		int n;
 
 		for(k=0;k<DefMaxZ;k++) {
 			for(j=1;j<DefMaxY;j++) {
 				for(i=1;i<DefMaxX;i++) {
-					int kkcheck=-1;
+					int check=-1;
 					if(childCubeObjLoc[i,j,k] == '#') {
-						kkcheck = 0;
+						check = 0;
 					}
 					if(childCubeObjLoc[i,j,k] == '@') {
-						kkcheck = 1;
+						check = 1;
 					}
-					if(kkcheck < 0) {
+					if(check < 0) {
 						continue;
 					}
-					fX = CaleLocPointX(i, k,kkcheck);
+					fX = CaleLocPointX(i, k,check);
 					fY = CaleLocPointY(j);
 					fZ = CaleLocPointZ(k);
-					int typeg;
-					typeg = TabDefBuf[numberOfCube];
-					string stys = string.Empty;
-					for(templ=0;templ<34;templ++) {
-						if(TabDefInit[templ]==typeg) {
-							stys = TabDefName[templ];
+					int cardType;
+					cardType = TabDefBuf[numberOfCube];
+					string prefabName = string.Empty;
+					for(n=0;n<34;n++) {
+						if(TabDefInit[n]==cardType) {
+							prefabName = TabDefName[n];
 							break;
 						}
 					}
 					v = new Vector3(fX,fY,fZ);
 
-					obj = Resources.Load(stys);
+					obj = Resources.Load(prefabName);
 
 					quatAng.eulerAngles = new Vector3(0,180,0);
 					childCubeObj[numberOfCube+1] = Instantiate(obj,v,quatAng) as GameObject;
@@ -693,7 +693,7 @@ public class MakeCube : MonoBehaviour {
 					childCubeObj[numberOfCube+1].transform.parent = MjMastObj.transform;
 					childCubeObjOrgPos[i,j,k] = v;
 					childCubeObjIdx[i,j,k] = numberOfCube + 1;
-					childCubeObjType[i,j,k] = typeg;
+					childCubeObjType[i,j,k] = cardType;
 					numberOfCube++;
 					if(numberOfCube >= CardDefAmount) {
 						return;
@@ -806,48 +806,48 @@ public class MakeCube : MonoBehaviour {
 	}
 
 	void RandomStartup() {
-		int [] s1 = new int[500];
-		int [] s2 = new int[500];
-		int ulk;
-		int s3=0;
+		int [] idxList = new int[500];
+		int [] typeList = new int[500];
+		int idx;
+		int count=0;
 
 		int i1,i2,i3;
 		for(i3=0;i3<DefMaxZ;i3++) {
 			for(i2=0;i2<DefMaxY;i2++) {
 				for(i1=0;i1<DefMaxX;i1++) {
-					ulk = childCubeObjIdx[i1,i2,i3];
-					if(ulk <= 0) {
+					idx = childCubeObjIdx[i1,i2,i3];
+					if(idx <= 0) {
 						continue;
 					}
-					s1[s3] = childCubeObjIdx[i1,i2,i3];
-					s2[s3] = childCubeObjType[i1,i2,i3];
-					s3 += 1;
+					idxList[count] = childCubeObjIdx[i1,i2,i3];
+					typeList[count] = childCubeObjType[i1,i2,i3];
+					count += 1;
 				}
 			}
 		}
 		for(int i=0;i<300;i++) {
-			int rand = UnityEngine.Random.Range(0, s3);
-			int rand1 = UnityEngine.Random.Range(0, s3);
-			int temp = s1[rand];
-			s1[rand] = s1[rand1];
-			s1[rand1] = temp;
-			temp = s2[rand];
-			s2[rand] = s2[rand1];
-			s2[rand1] = temp;
+			int rand = UnityEngine.Random.Range(0, count);
+			int rand1 = UnityEngine.Random.Range(0, count);
+			int temp = idxList[rand];
+			idxList[rand] = idxList[rand1];
+			idxList[rand1] = temp;
+			temp = typeList[rand];
+			typeList[rand] = typeList[rand1];
+			typeList[rand1] = temp;
 		}
 
-		s3 = 0;
+		count = 0;
 		for(i3=0;i3<DefMaxZ;i3++) {
 			for(i2=0;i2<DefMaxY;i2++) {
 				for(i1=0;i1<DefMaxX;i1++) {
-					ulk = childCubeObjIdx[i1,i2,i3];
-					if(ulk <= 0) {
+					idx = childCubeObjIdx[i1,i2,i3];
+					if(idx <= 0) {
 						continue;
 					}
-					childCubeObjIdx[i1,i2,i3] = s1[s3];
-					childCubeObjType[i1,i2,i3] = s2[s3];
+					childCubeObjIdx[i1,i2,i3] = idxList[count];
+					childCubeObjType[i1,i2,i3] = typeList[count];
 
-					s3 += 1;
+					count += 1;
 				}
 			}
 		}
@@ -855,24 +855,24 @@ public class MakeCube : MonoBehaviour {
 		for(i3=0;i3<DefMaxZ;i3++) {
 			for(i2=0;i2<DefMaxY;i2++) {
 				for(i1=0;i1<DefMaxX;i1++) {
-					ulk = childCubeObjIdx[i1,i2,i3];
-					if(ulk <= 0) {
+					idx = childCubeObjIdx[i1,i2,i3];
+					if(idx <= 0) {
 						continue;
 					}
 					float fX,fY,fZ;
 					Vector3 v;
-					int lk1 = 0;
+					int check = 0;
 					if(childCubeObjLoc[i1,i2,i3]=='@') {
-						lk1 = 1;
+						check = 1;
 					}
-					fX = CaleLocPointX(i1, i3,lk1);
+					fX = CaleLocPointX(i1, i3,check);
 					fY = CaleLocPointY(i2);
 					fZ = CaleLocPointZ(i3);
 					v = new Vector3(fX,fY,fZ);
 					v = v + MjMastObj.transform.position; 
-					childCubeObjOrgPos[i1,i2,i3] = childCubeObj[ulk].transform.position;
+					childCubeObjOrgPos[i1,i2,i3] = childCubeObj[idx].transform.position;
 					childCubeObjDistance[i1,i2,i3] = Vector3.Distance(childCubeObjOrgPos[i1,i2,i3],v);
-					childCubeObj[ulk].name = "MJ:"+ulk+":"+i1+":"+i2+":"+i3;
+					childCubeObj[idx].name = "MJ:"+idx+":"+i1+":"+i2+":"+i3;
 				}
 			}
 		}
@@ -908,12 +908,12 @@ public class MakeCube : MonoBehaviour {
 					if(i <= 0) {
 						continue;
 					}
-					int lk1 = 0;
+					int check = 0;
 					if(childCubeObjLoc[id,jd,kd]=='@') {
-						lk1 = 1;
+						check = 1;
 					}
 					
-					fX = CaleLocPointX(id, kd,lk1);
+					fX = CaleLocPointX(id, kd,check);
 					
 					fY = CaleLocPointY(jd);
 					

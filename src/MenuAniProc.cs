@@ -203,10 +203,10 @@ public class MenuAniProc : MonoBehaviour
         int x, y, z;
         float px, py, pz;
         Vector3 pos;
-        Object con = null;
+        Object prefab = null;
 
         int idx;
-        int dk = 0;
+        int numberOfCube = 0;
 
         for (z = 0; z < DefMaxZ; z++)
         {
@@ -235,14 +235,14 @@ public class MenuAniProc : MonoBehaviour
                     idx = Random.Range(0, 34);
 
                     pos = new Vector3(px, py, pz);
-                    con = Resources.Load("MjBox/" + TabDefName[idx]);
+                    prefab = Resources.Load("MjBox/" + TabDefName[idx]);
                     pos = pos + TarPos;
                     quatAng.eulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
-                    childCubeObj[dk] = (Instantiate(con, pos, quatAng) as GameObject);
+                    childCubeObj[numberOfCube] = (Instantiate(prefab, pos, quatAng) as GameObject);
                     quatAng.eulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
 
-                    dk++;
-                    if (dk >= CardDefAmount)
+                    numberOfCube++;
+                    if (numberOfCube >= CardDefAmount)
                     {
                         return;
                     }
